@@ -102,15 +102,18 @@ namespace NorsaRo
 
         public FormMain()
         {
+            // The brushes come before InitializeComponent, since its layout may auto-scale the
+            // form and raise Resize, whose RecreateRes makes pens from them.
+            m_InactiveBrush = new SolidBrush(Color.Black);
+            m_ActiveBrush = new SolidBrush(Color.Blue);
+            m_GrayBrush = new SolidBrush(Color.Silver);
+
             InitializeComponent();
 
             // The designer leaves the panel hidden; it is shown here so the form opens on name
             // entry.
             NamesPanel.Visible = true;
 
-            m_InactiveBrush = new SolidBrush(Color.Black);
-            m_ActiveBrush = new SolidBrush(Color.Blue);
-            m_GrayBrush = new SolidBrush(Color.Silver);
             // Each i gets gray level 255*i/9, so index 0 is black, index 4 is 113 and index 9 is
             // white.
             m_ActivatingBrushes = new Brush[10];
@@ -173,15 +176,20 @@ namespace NorsaRo
                 ShowError("Too many participants.");
                 return;
             }
-            m_State = STATE.QUESTIONS;
-            NamesPanel.Visible = false;
-
             // Data is loaded only after the names are valid, and PrepareQuestions throws if it
             // holds fewer than five unused categories.
             Data.Instance = new Data();
             Data.Instance.Load();
 
             PrepareQuestions();
+            // Hiding the panel can paint at once, so the board must be dealt by then.
+            m_State = STATE.QUESTIONS;
+            NamesPanel.Visible = false;
+            // Under Mono the hidden OK button keeps the focus, and wins it back after a message
+            // box, taking Enter and Space for itself; so the panel leaves the form, which takes
+            // the focus.
+            Controls.Remove(NamesPanel);
+            Focus();
             Refresh();
         }
         private void ShowError(string Msg)
@@ -785,7 +793,7 @@ namespace NorsaRo
             else
             {
                 // A relative path, so it resolves against the process's current directory.
-                string imagePath = "Images\\" + Q.ImageFileName;
+                string imagePath = System.IO.Path.Combine("Images", Q.ImageFileName);
 
                 try
                 {
