@@ -289,12 +289,19 @@ namespace NorsaRo
         {
             m_FontSize1 = Height / 20f;
             m_FontSize2 = Height / 30f;
+            // Resizing rebuilds these many times, so the old ones are released first.
+            m_Font1?.Dispose();
+            m_Font2?.Dispose();
             m_Font1 = new Font("Arial", m_FontSize1, FontStyle.Bold, GraphicsUnit.Pixel);
             m_Font2 = new Font("Arial", m_FontSize2, FontStyle.Bold, GraphicsUnit.Pixel);
 
             m_LineWidth = ClientRectangle.Height / 150f;
             m_Space = ClientRectangle.Height / 100f;
 
+            m_WhitePen?.Dispose();
+            m_InactivePen?.Dispose();
+            m_ActivePen?.Dispose();
+            m_GrayPen?.Dispose();
             m_WhitePen = new Pen(Color.White, m_LineWidth);
             m_InactivePen = new Pen(m_InactiveBrush, m_LineWidth);
             m_ActivePen = new Pen(m_ActiveBrush, m_LineWidth);
@@ -727,6 +734,8 @@ namespace NorsaRo
         /// </summary>
         void BackToQuestions()
         {
+            // The picture holds its file and a handle until it is released.
+            m_CurrentQuestion.Image?.Dispose();
             m_CurrentQuestion = null;
             m_State = STATE.QUESTIONS;
             Refresh();
