@@ -396,7 +396,7 @@ namespace NorsaRo
             b -= margin;
 
             float regionAspectRatio = (r - l) / (b - t);
-            float imageAspectRatio = (float)m_CurrentQuestion.ImageSize.Width / (float)m_CurrentQuestion.ImageSize.Height;
+            float imageAspectRatio = (float)m_CurrentQuestion.ImageSize.Width / m_CurrentQuestion.ImageSize.Height;
 
             // A wider image keeps the full width and moves the top edge down; a taller one keeps
             // the full height and moves the left edge right. Example: a 600 x 300 region (ratio 2)
@@ -421,7 +421,7 @@ namespace NorsaRo
         /// </summary>
         private double GetCurrentKeyProgress()
         {
-            return (double)(DateTime.Now - m_CurrentKeyStartTime).Ticks / (double)KEY_TIME.Ticks;
+            return (double)(DateTime.Now - m_CurrentKeyStartTime).Ticks / KEY_TIME.Ticks;
         }
         private Brush GetCurrentActivatingBrush()
         {
@@ -550,7 +550,7 @@ namespace NorsaRo
             {
                 Brush brush = m_ActiveParticipantIndex == i ? m_ActiveBrush : m_InactiveBrush;
                 Pen pen = m_ActiveParticipantIndex == i ? m_ActivePen : m_InactivePen;
-                float pointsX = ClientRectangle.Width * (i + .5f) / (float)m_Participants.Count;
+                float pointsX = ClientRectangle.Width * (i + .5f) / m_Participants.Count;
 
                 if (!m_Participants[i].RescueHalfUsed)
                 {
@@ -574,9 +574,8 @@ namespace NorsaRo
             float arrowR = Width / 70f;
             // The arrow's tip points up from just below the status band, shifted half of pX left
             // of the active player's column centre.
-            float arrowPtX = m_ActiveParticipantIndex;
+            float arrowPtX = ClientRectangle.Width * (m_ActiveParticipantIndex + .5f) / m_Participants.Count;
 
-            arrowPtX = ClientRectangle.Width * (arrowPtX + .5f) / (float)m_Participants.Count;
             arrowPtX -= .5f * pX;
 
             PointF[] pts = {
@@ -906,9 +905,7 @@ namespace NorsaRo
         /// </summary>
         private void CurrentKeyTimer_Tick(object sender, EventArgs e)
         {
-            DateTime n = DateTime.Now;
-
-            if ((n - m_CurrentKeyStartTime) >= KEY_TIME)
+            if ((DateTime.Now - m_CurrentKeyStartTime) >= KEY_TIME)
             {
                 CurrentKeyTimer.Enabled = false;
 
